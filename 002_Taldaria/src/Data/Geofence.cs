@@ -1,0 +1,9 @@
+namespace Taldaria.Data
+{
+	public class Geofence
+	{
+		public Geofence()
+		{
+		}
+	}
+}
