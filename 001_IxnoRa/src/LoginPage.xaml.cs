@@ -1,8 +1,8 @@
 using System;
 using System.Json;
 using Plugin.Settings;
+using Taldaria.Settings;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Xaml;
 
 namespace IxnoRa

@@ -57,12 +57,12 @@ namespace IxnoRa
                 // JsonValue.ToString wraps string values in quotes, so quotes are stripped here
                 // and on the other fields read below.
                 string restoken = json["UserToken"].ToString().Replace("\"", "");
-                Security.AuthToken = restoken;
+                Taldaria.Settings.Security.AuthToken = restoken;
                 usertoken = restoken;
 
                 // The account must be loaded and LoadUserType run only after usertoken is set,
                 // because LoadUserType sends it as the Token-User header.
-                await Account.GetAccount();
+                await Taldaria.Data.Account.GetAccount();
                 LoadUserType();
 
                 // Returns true even when LoadUserType failed, since that method swallows its own

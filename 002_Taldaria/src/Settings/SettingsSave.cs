@@ -155,7 +155,7 @@ namespace Taldaria.Settings
 			Password = null;
 			DeviceToken = null;
 
-			Taldaria.Security.AuthToken = null;
+			Taldaria.Settings.Security.AuthToken = null;
 			User.UserType = "";
 			User.CanAccessDealers = false;
 

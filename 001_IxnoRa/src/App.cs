@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace IxnoRa
+{
+    public class App : Application
+    {
+        public App()
+        {
+            MainPage = new NavigationPage(new LoginPage());
+        }
+    }
+}

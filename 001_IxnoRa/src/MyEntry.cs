@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CustomRenderer
+{
+    /// <summary>
+    /// The app's text entry. Its look comes from the platform renderers.
+    /// </summary>
+    public class MyEntry : Entry
+    {
+    }
+}
