@@ -6,6 +6,7 @@ namespace IxnoRa
     {
         public App()
         {
+            Taldaria.Settings.Security.Location = Taldaria.Enums.Security.location.Test;
             MainPage = new NavigationPage(new LoginPage());
         }
     }

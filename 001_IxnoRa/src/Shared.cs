@@ -14,8 +14,8 @@ namespace IxnoRa
 {
     public class Shared
     {
-        private static string dom = "https://api.tracking.example";
-        private static string apistring = "YOUR_API_TOKEN";
+        private static string dom => Taldaria.Settings.Security.Dom;
+        private static string apistring => Taldaria.Settings.Security.APIString;
 
         public static double upperlat;
         public static double upperlon;

@@ -31,7 +31,7 @@ namespace Taldaria.Settings
 				}
 				else if (loc == Taldaria.Enums.Security.location.Test)
 				{
-					return "http://192.168.8.130/webapplication03";
+					return Environment.GetEnvironmentVariable("TALDARIA_TEST_DOM") ?? "http://192.168.8.130/webapplication03";
 				}
 				else
 				{
