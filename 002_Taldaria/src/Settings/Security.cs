@@ -69,7 +69,7 @@ namespace Taldaria.Settings
 		{
 			get
 			{
-				return "YOUR_CRYPTO_KEY";
+				return "YOUR_CRYPTO_KEY_";
 			}
 		}
 
