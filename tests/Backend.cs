@@ -12,10 +12,11 @@ using TrackingServer;
 public class Backend : IDisposable
 {
     readonly WebApplication server;
+    readonly DirectoryInfo localData = Directory.CreateTempSubdirectory();
 
     public Backend()
     {
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory().FullName);
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", localData.FullName);
         server = Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
         server.StartAsync().Wait();
         Environment.SetEnvironmentVariable("TALDARIA_TEST_DOM", server.Urls.First());
@@ -28,5 +29,6 @@ public class Backend : IDisposable
     {
         server.StopAsync().Wait();
         Environment.SetEnvironmentVariable("TALDARIA_TEST_DOM", null);
+        localData.Delete(true);
     }
 }

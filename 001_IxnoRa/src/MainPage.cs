@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Taldaria.Objects;
 using Xamarin.Forms;
@@ -44,7 +45,7 @@ namespace IxnoRa
                 return;
             }
 
-            Detail = new NavigationPage(new MenuList());
+            Detail = new NavigationPage((Page)Activator.CreateInstance(item.TargetType));
             IsPresented = false;
         }
     }

@@ -50,11 +50,12 @@ public class Phone
     {
         SynchronizationContext.SetSynchronizationContext(loop);
         string[] words = command.Split(' ', 3);
+        string Word(int index) => index < words.Length ? words[index] : "";
         string argument = command.Contains(' ') ? command.Substring(command.IndexOf(' ') + 1) : "";
         switch (words[0])
         {
             case "type":
-                Find<Entry>(words[1]).Text = words.Length > 2 ? words[2] : "";
+                Find<Entry>(Word(1)).Text = Word(2);
                 break;
             case "tap":
                 var view = Find<View>(argument);
@@ -65,18 +66,19 @@ public class Phone
                         tap.SendTapped(view);
                 break;
             case "toggle":
-                var toggle = Find<Switch>(words[1]);
+                var toggle = Find<Switch>(Word(1));
                 toggle.IsToggled = !toggle.IsToggled;
                 break;
             case "select":
-                var list = Visible(Shown).OfType<ListView>().First();
-                list.SelectedItem = list.ItemsSource.Cast<object>().ElementAt(int.Parse(words[1]));
+                var list = Visible(Shown).OfType<ListView>().FirstOrDefault() ?? throw new CommandException("No list is shown");
+                list.SelectedItem = (int.TryParse(Word(1), out int row) ? list.ItemsSource.Cast<object>().ElementAtOrDefault(row) : null)
+                    ?? throw new CommandException("No row " + Word(1));
                 break;
             case "back":
                 Shown.Navigation.PopAsync();
                 break;
             default:
-                throw new ArgumentException("Unknown command: " + command);
+                throw new CommandException("Unknown command: " + command);
         }
         Settle();
     }
@@ -133,7 +135,7 @@ public class Phone
     T Find<T>(string nameOrText) where T : Element
     {
         return Visible(Shown).OfType<T>().FirstOrDefault(element => element.StyleId == nameOrText || (element as Button)?.Text == nameOrText)
-            ?? throw new ArgumentException("Nothing shown is called " + nameOrText);
+            ?? throw new CommandException("Nothing shown is called " + nameOrText);
     }
 
     static IEnumerable<Element> Visible(Element element)
@@ -157,6 +159,14 @@ public class Phone
             shown.IsPlatformEnabled = true;
             shown.SendAppearing();
         }
+    }
+}
+
+/// <summary>A command that names nothing on the screen; the app goes on.</summary>
+public class CommandException : Exception
+{
+    public CommandException(string message) : base(message)
+    {
     }
 }
 

@@ -15,7 +15,14 @@ public static class Program
                 if (line.Trim() == "")
                     continue;
                 Console.WriteLine("> " + line);
-                phone.Run(line.Trim());
+                try
+                {
+                    phone.Run(line.Trim());
+                }
+                catch (CommandException ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
                 Console.Write(phone.Screen());
             }
             return 0;

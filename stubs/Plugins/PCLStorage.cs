@@ -9,15 +9,12 @@ namespace PCLStorage
 {
     public enum CreationCollisionOption
     {
-        GenerateUniqueName = 0,
         ReplaceExisting = 1,
-        FailIfExists = 2,
         OpenIfExists = 3
     }
 
     public interface IFile
     {
-        string Path { get; }
         Task WriteAllTextAsync(string contents);
         Task<string> ReadAllTextAsync();
     }
