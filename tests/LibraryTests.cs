@@ -157,6 +157,7 @@ public class LibraryTests : Backend
     {
         SettingsSave.Username = "sales";
         SettingsSave.ConstValue = "_2";
+        Assert.Equal("_2", SettingsSave.ConstValue);
         Assert.Equal("", SettingsSave.Username);
         SettingsSave.Username = "battall";
         SettingsSave.DeviceToken = "token";

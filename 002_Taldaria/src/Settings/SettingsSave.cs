@@ -34,6 +34,7 @@ namespace Taldaria.Settings
 			}
 			set
 			{
+				Modifier += value;
 				UsernameKey += value;
 				PasswordKey += value;
 				DeviceTokenKey += value;
