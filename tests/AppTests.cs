@@ -23,7 +23,9 @@ public class AppTests : Backend
 
         Assert.IsType<MenuList>(phone.Shown);
         Assert.Contains("Account: North Motors", phone.Screen());
-        Assert.Contains("txtUserName: sales", new Phone().Screen());
+        string next = new Phone().Screen();
+        Assert.Contains("txtUserName: sales", next);
+        Assert.Contains("txtPassword: (Password)", next);
     }
 
     [Fact]
@@ -60,6 +62,7 @@ public class AppTests : Backend
         Assert.Equal(new[] { 5, 1, 1, 1, 1 }, new[] { 4, 0, 1, 3, 2 }.Select(i => Shared.totals[i]));
         Assert.Contains("pin 1d | N102 - 022222 / 2020 Ford Ranger Blue @ -33.95,18.47", screen);
         Assert.Contains("region -33.9,18.56", screen);
+        Assert.Equal((-33.8, -34.0, 18.7, 18.42), (Shared.upperlat, Shared.lowerlat, Shared.upperlon, Shared.lowerlon));
 
         phone.Run("tap btnLow");
         screen = phone.Screen();
@@ -141,5 +144,8 @@ public class AppTests : Backend
 
         Assert.Equal("S202 - 088888", Assert.Single(Shared.GetInfoListSearch("GP088", "")).stocktitle);
         Assert.Equal(21, Assert.Single(Shared.GetInfoListSearch("", "s201")).Vehicleid);
+
+        Store.Vehicles.Add(System.Text.Json.Nodes.JsonNode.Parse("""{ "VehicleId": 23, "AccountId": 2, "StockNo": "S203", "VinNo": "KR12", "CustomVehicleDescription": "", "Year": "2015", "Make": "Kia", "Model": "Rio", "Colour": "Red", "UserDescription": "FINE", "LastSeen": "1h", "Latitude": -26.3, "Longitude": 28.2 }""").AsObject());
+        Assert.Equal("S203 - KR12", Assert.Single(Shared.GetInfoListSearch("", "S203")).stocktitle);
     }
 }

@@ -238,8 +238,8 @@ namespace IxnoRa
                 lblNoneCount.Text = Shared.totals[2].ToString();
 
                 // The starting values lie outside any latitude or longitude, so the first pin
-                // replaces all four. If cpvisible is empty, they stay as they are and the region
-                // below is computed from them.
+                // replaces all four. If cpvisible is empty, they stay as they are and the map keeps
+                // its region.
                 double endlon = -10000, startlon = 10000, endlat = -10000, startlat = 10000;
                 double latdiff = 12.44;
                         double d = latdiff;
@@ -278,7 +278,8 @@ namespace IxnoRa
                         // -30.
                         double mapmiddlelatitude = (startlat + endlat) / 2;
                         double maxdiffmiddlelongitude = (startlon + endlon) / 2;
-                        MyMap.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(mapmiddlelatitude, maxdiffmiddlelongitude), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(mapdiagonaldistance)), true);
+                        if (cpvisible.Count > 0)
+                            MyMap.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(mapmiddlelatitude, maxdiffmiddlelongitude), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(mapdiagonaldistance)), true);
             }
             catch (Exception)
             {

@@ -52,8 +52,9 @@ namespace IxnoRa
             if (Shared.usertype == "sales" || Shared.usertype == "battall"
                   || Shared.usertype == "battlow" || Shared.usertype == "battdead")
             {
+                // The password is not kept: only the username and the device token are remembered.
                 SettingsSave.Username = txtUserName.Text;
-                SettingsSave.Password = txtPassword.Text;
+                SettingsSave.Password = null;
                 SettingsSave.DeviceToken = Shared.usertoken;
 
                 Application.Current.MainPage = new MainPage();

@@ -135,10 +135,9 @@ namespace IxnoRa
         {
             string extra = "";
 
-            // Filter values are concatenated without URL encoding. userlat and userlon have any
-            // comma turned into a dot so the query always carries dot decimals whatever the
-            // culture.
-            extra = "?pageindex=1&pagesize=50&restrictby=" + restrictby + "&vinno=" + vinnosearch + "&stockno=" + stocknosearch + "&make=" + make + "&model=" + model + "&color=" + color + "&includelocal=" + otherdealers.ToString() + "&year=" + year + "&userlatitude=" + userlat.ToString().Replace(",",".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
+            // The typed filter values are URL-encoded. userlat and userlon have any comma turned
+            // into a dot so the query always carries dot decimals whatever the culture.
+            extra = "?pageindex=1&pagesize=50&restrictby=" + restrictby + "&vinno=" + WebUtility.UrlEncode(vinnosearch) + "&stockno=" + WebUtility.UrlEncode(stocknosearch) + "&make=" + WebUtility.UrlEncode(make) + "&model=" + WebUtility.UrlEncode(model) + "&color=" + WebUtility.UrlEncode(color) + "&includelocal=" + otherdealers.ToString() + "&year=" + WebUtility.UrlEncode(year) + "&userlatitude=" + userlat.ToString().Replace(",",".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
             return (List(dom + "/api/vehicles/dev/002/active" + extra));
         }
 
@@ -146,7 +145,7 @@ namespace IxnoRa
         {
             string extra = "";
 
-            extra = "?pageindex=1&pagesize=50&vinno=" + vinno + "&stockno=" + stockno + "&make=" + make + "&model=" + model + "&color=" + color + "&includelocal=" + otherdealers.ToString() + "&year=" + year + "&userlatitude=" + userlat.ToString().Replace(",", ".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
+            extra = "?pageindex=1&pagesize=50&vinno=" + WebUtility.UrlEncode(vinno) + "&stockno=" + WebUtility.UrlEncode(stockno) + "&make=" + WebUtility.UrlEncode(make) + "&model=" + WebUtility.UrlEncode(model) + "&color=" + WebUtility.UrlEncode(color) + "&includelocal=" + otherdealers.ToString() + "&year=" + WebUtility.UrlEncode(year) + "&userlatitude=" + userlat.ToString().Replace(",", ".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
             return (List(dom + "/api/vehicles/dev/002/search" + extra));
         }
 
@@ -204,31 +203,31 @@ namespace IxnoRa
                 double strlon = 0.0;
                 double.TryParse(lon, out strlon);
 
-                // The first record seeds the bounding box, so the bounds never start from stale
-                // values of an earlier call. If the list is empty, the bounds keep whatever the
-                // previous call left.
-                if (index == 0)
+                // The first shown record seeds the bounding box, so the bounds never start from
+                // stale values of an earlier call. If no record is shown, the bounds keep whatever
+                // the previous call left.
+                if (returnitems.Count == 0 && strlat != 0.0 && strlon != 0.0)
                 {
-                    // Unlike the TryParse calls above, double.Parse throws on an unreadable
-                    // coordinate, and the exception leaves List.
                     upperlat = double.Parse(lat);
                     upperlon = double.Parse(lon);
                     lowerlat = double.Parse(lat);
                     lowerlon = double.Parse(lon);
                 }
 
-                // The bounds include every record, even those at 0,0 that are not added to the
-                // result. So the box can stretch to cover a point that is never shown.
-                if (double.Parse(lat) > upperlat) { upperlat = double.Parse(lat); }
-                if (double.Parse(lat) < lowerlat) { lowerlat = double.Parse(lat); }
-                if (double.Parse(lon) > upperlon) { upperlon = double.Parse(lon); }
-                if (double.Parse(lon) < lowerlon) { lowerlon = double.Parse(lon); }
+                // The bounds include only the records added to the result below, those with both
+                // coordinates nonzero, so the box covers just the points that are shown.
+                if (strlat != 0.0 && strlon != 0.0)
+                {
+                    if (double.Parse(lat) > upperlat) { upperlat = double.Parse(lat); }
+                    if (double.Parse(lat) < lowerlat) { lowerlat = double.Parse(lat); }
+                    if (double.Parse(lon) > upperlon) { upperlon = double.Parse(lon); }
+                    if (double.Parse(lon) < lowerlon) { lowerlon = double.Parse(lon); }
+                }
 
                 string description = list["CustomVehicleDescription"].ToString().Replace("\"", "");
                 // The title is the stock number plus the last six characters of the VIN, for
-                // example "S123 - 4A5B6C". Substring throws if the quoted-stripped VIN is shorter
-                // than six characters.
-                string stocktitle = list["StockNo"].ToString().Replace("\"", "") + " - " + list["VinNo"].ToString().Replace("\"", "").Substring(list["VinNo"].ToString().Replace("\"", "").Length - 6);
+                // example "S123 - 4A5B6C", or the whole VIN when it is shorter.
+                string stocktitle = list["StockNo"].ToString().Replace("\"", "") + " - " + list["VinNo"].ToString().Replace("\"", "").Substring(Math.Max(0, list["VinNo"].ToString().Replace("\"", "").Length - 6));
                 int vehid = int.Parse(list["VehicleId"].ToString().Replace("\"", ""));
 
                 // A record is kept only when both coordinates are nonzero. An unparsed value
@@ -283,9 +282,9 @@ namespace IxnoRa
         {
             double theta = lon1 - lon2;
             double dist = Math.Sin(deg2rad(lat1)) * Math.Sin(deg2rad(lat2)) + Math.Cos(deg2rad(lat1)) * Math.Cos(deg2rad(lat2)) * Math.Cos(deg2rad(theta));
-            // Rounding can push dist slightly above 1 for identical points. Math.Acos then returns
-            // NaN.
-            dist = Math.Acos(dist);
+            // Rounding can push dist slightly above 1 for identical points, so it is capped at 1,
+            // where Math.Acos gives 0 rather than NaN.
+            dist = Math.Acos(Math.Min(dist, 1));
             dist = rad2deg(dist);
             dist = dist * 60 * 1.1515;
             if (unit == 'K')
