@@ -63,12 +63,12 @@ public class LibraryTests : Backend
         Assert.Equal(1, taken.ResultCode);
         Assert.Contains("already in use", taken.ErrorMessage);
 
-        Assert.Equal(0, (await User.PostRegisterUser("new@north.example", "Nia", "New", "0820000010", "new-pass")).ResultCode);
-        Assert.DoesNotContain("UserToken", await Login.PostLogin("new@north.example", "new-pass"));
+        Assert.Equal(0, (await User.PostRegisterUser("nia+fleet@north.example", "Nia", "New", "0820000010", "new-pass")).ResultCode);
+        Assert.DoesNotContain("UserToken", await Login.PostLogin("nia+fleet@north.example", "new-pass"));
 
-        string code = Store.Users.Single(u => u["Email"].ToString() == "new@north.example")["AuthCode"].ToString();
-        Assert.True(await User.GetAuthenticateUser("new@north.example", code));
-        Assert.Contains("UserToken", await Login.PostLogin("new@north.example", "new-pass"));
+        string code = Store.Users.Single(u => u["Email"].ToString() == "nia+fleet@north.example")["AuthCode"].ToString();
+        Assert.True(await User.GetAuthenticateUser("nia+fleet@north.example", code));
+        Assert.Contains("UserToken", await Login.PostLogin("nia+fleet@north.example", "new-pass"));
     }
 
     [Fact]
@@ -110,12 +110,11 @@ public class LibraryTests : Backend
     public async Task SaveLocationReachesTheServerOrIsQueued()
     {
         await LogIn("sales");
-        Assert.True(await Vehicle.SaveLocation(11, -33.5, 18.25, "moved", false, "locations.xml"));
-        Assert.True(await Vehicle.SaveLocation("U1002", -33.75, 18.5, "serial", false, "locations.xml"));
-        Assert.Equal(new[] { (11, -33.5, 18.25, "moved"), (12, -33.75, 18.5, "serial") },
+        Assert.True(await Vehicle.SaveLocation(11, -33.5, 18.25, "moved & parked", false, "locations.xml"));
+        Assert.True(await Vehicle.SaveLocation("U1002", -33.75, 18.5, "at gate #2", false, "locations.xml"));
+        Assert.Equal(new[] { (11, -33.5, 18.25, "moved & parked"), (12, -33.75, 18.5, "at gate #2") },
             Store.Locations.Select(l => ((int)l["VehicleId"], (double)l["Latitude"], (double)l["Longitude"], l["Message"].ToString())));
 
-        FileSystem.SaveLocalText(typeof(List<LocationSave>), new List<LocationSave>(), "queue.xml");
         Assert.True(await Vehicle.SaveLocation(13, -34.0, 18.0, "offline", true, "queue.xml"));
         Assert.True(await Vehicle.SaveLocation("U1004", -34.5, 18.5, "offline", true, "queue.xml"));
         var queued = (List<LocationSave>)await FileSystem.GetLocalText(typeof(List<LocationSave>), "queue.xml");
@@ -130,8 +129,9 @@ public class LibraryTests : Backend
 
         Assert.True(await Unit.SaveHardwareVersion("U1001", 3, "units.xml"));
         Assert.True(await Unit.SaveHardwareVersion("U1002", 5, "units.xml"));
+        Assert.True(await Unit.SaveHardwareVersion("U1001", 4, "units.xml"));
 
-        Assert.Equal((3, 5, 0), (await Unit.GetHardwareVersion("U1001", "units.xml"), await Unit.GetHardwareVersion("U1002", "units.xml"), await Unit.GetHardwareVersion("U9999", "units.xml")));
+        Assert.Equal((4, 5, 0), (await Unit.GetHardwareVersion("U1001", "units.xml"), await Unit.GetHardwareVersion("U1002", "units.xml"), await Unit.GetHardwareVersion("U9999", "units.xml")));
         string stored = File.ReadAllText(Path.Combine(PCLStorage.FileSystem.Current.LocalStorage.Path, "cache", "units.xml"));
         Assert.DoesNotContain("U1001", stored);
     }

@@ -47,9 +47,11 @@ namespace Taldaria.Data
 
 			var resInfo = new System.Collections.Generic.List<UnitHardware>();
 
-			if (currentVersion == 0)
+			// The stored units are kept; a unit already stored is replaced rather than listed twice.
+			if (currentVersion != -1)
 			{
 				resInfo = await FileSystem.GetLocalText(typeof(System.Collections.Generic.List<UnitHardware>), filename) as System.Collections.Generic.List<UnitHardware>;
+				resInfo.RemoveAll(x => x.SerialNo == serialNo);
 			}
 
 			var newUnits = new UnitHardware();
@@ -58,7 +60,7 @@ namespace Taldaria.Data
 
 			resInfo.Add(newUnits);
 
-			FileSystem.SaveLocalText(typeof(System.Collections.Generic.List<UnitHardware>), resInfo, filename);
+			await FileSystem.SaveLocalText(typeof(System.Collections.Generic.List<UnitHardware>), resInfo, filename);
 
 			return true;
 

@@ -76,7 +76,7 @@ namespace Taldaria.Data
 		public static async Task<bool> GetAuthenticateUser(string email, string auth)
 		{
 
-			await Web.GetRequest("/api/users/dev/002/authenticateregistration", "?email=" + email + "&authcode=" + auth);
+			await Web.GetRequest("/api/users/dev/002/authenticateregistration", "?email=" + WebUtility.UrlEncode(email) + "&authcode=" + WebUtility.UrlEncode(auth));
 
 			return true;
 
@@ -87,7 +87,7 @@ namespace Taldaria.Data
 
 			try
 			{
-				await Web.GetRequest("/api/users/dev/002/saveuser", "?userid=" + user.UserId + "&username=" + WebUtility.UrlEncode(user.UserName) + "&firstname=" + user.FirstName + "&lastname=" + user.LastName + "&email=" + WebUtility.UrlEncode(user.Email) + "&password=" + WebUtility.UrlEncode(password) + "&mobileno=" + WebUtility.UrlEncode(user.MobileNo) + "&promotionalmaterials=" + user.PromotionalMaterials + "&timezone=" + WebUtility.UrlEncode(user.TimeZoneName) + "&verificationcode=" + WebUtility.UrlEncode(user.VerificationCode));
+				await Web.GetRequest("/api/users/dev/002/saveuser", "?userid=" + user.UserId + "&username=" + WebUtility.UrlEncode(user.UserName) + "&firstname=" + WebUtility.UrlEncode(user.FirstName) + "&lastname=" + WebUtility.UrlEncode(user.LastName) + "&email=" + WebUtility.UrlEncode(user.Email) + "&password=" + WebUtility.UrlEncode(password) + "&mobileno=" + WebUtility.UrlEncode(user.MobileNo) + "&promotionalmaterials=" + user.PromotionalMaterials + "&timezone=" + WebUtility.UrlEncode(user.TimeZoneName) + "&verificationcode=" + WebUtility.UrlEncode(user.VerificationCode));
 				return true;
 			}
 			catch (System.Exception expn)

@@ -87,7 +87,7 @@ namespace Taldaria.Data
 
 				infoList = JsonConvert.DeserializeObject<List<ResponseVehicle>>(await Web.GetRequest(api, querystring));
 
-				FileSystem.SaveLocalText(typeof(List<ResponseVehicle>), infoList, filename);
+				await FileSystem.SaveLocalText(typeof(List<ResponseVehicle>), infoList, filename);
 
 				return infoList;
 
@@ -114,7 +114,7 @@ namespace Taldaria.Data
 											 "?accountvehicleid=" + accountvehicleid + "&serialno=" +
 											 "&lat=" + WebUtility.UrlEncode(lat.ToString().Replace(".", ",")) +
 											 "&lon=" + WebUtility.UrlEncode(lon.ToString().Replace(".", ",")) +
-											 "&message=" + message + "&dtutc=" + WebUtility.UrlEncode(System.DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss")).Replace("+", "%20"), filename);
+											 "&message=" + WebUtility.UrlEncode(message) + "&dtutc=" + WebUtility.UrlEncode(System.DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss")).Replace("+", "%20"), filename);
 		}
 
 		public static async Task<bool> SaveLocation(string serialno, double lat, double lon, string message, bool offlinetask, string filename)
@@ -124,7 +124,7 @@ namespace Taldaria.Data
 											 "?accountvehicleid=" + 0 + "&serialno=" + serialno +
 											 "&lat=" + WebUtility.UrlEncode(lat.ToString().Replace(".", ",")) +
 											 "&lon=" + WebUtility.UrlEncode(lon.ToString().Replace(".", ",")) +
-											 "&message=" + message + "&dtutc=" + WebUtility.UrlEncode(System.DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss")).Replace("+", "%20"), filename);
+											 "&message=" + WebUtility.UrlEncode(message) + "&dtutc=" + WebUtility.UrlEncode(System.DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss")).Replace("+", "%20"), filename);
 
 		}
 
@@ -145,11 +145,18 @@ namespace Taldaria.Data
 					// Save Location to Text File for Later Upload
 					var resInfo = new System.Collections.Generic.List<LocationSave>();
 
-					resInfo = await FileSystem.GetLocalText(typeof(System.Collections.Generic.List<LocationSave>), filename) as System.Collections.Generic.List<LocationSave>;
+					// With no file yet nothing is queued, so the list stays empty.
+					try
+					{
+						resInfo = await FileSystem.GetLocalText(typeof(System.Collections.Generic.List<LocationSave>), filename) as System.Collections.Generic.List<LocationSave>;
+					}
+					catch (System.IO.IOException)
+					{
+					}
 
 					var locsav = new LocationSave(accountvehicleid, serialno, lat, lon, message);
 					resInfo.Add(locsav);
-					FileSystem.SaveLocalText(typeof(System.Collections.Generic.List<LocationSave>), resInfo, filename);
+					await FileSystem.SaveLocalText(typeof(System.Collections.Generic.List<LocationSave>), resInfo, filename);
 
 				}
 
@@ -166,11 +173,18 @@ namespace Taldaria.Data
 					// Save Location to Text File for Later Upload
 					var resInfo = new System.Collections.Generic.List<LocationSave>();
 
-					resInfo = await FileSystem.GetLocalText(typeof(System.Collections.Generic.List<LocationSave>), filename) as System.Collections.Generic.List<LocationSave>;
+					// With no file yet nothing is queued, so the list stays empty.
+					try
+					{
+						resInfo = await FileSystem.GetLocalText(typeof(System.Collections.Generic.List<LocationSave>), filename) as System.Collections.Generic.List<LocationSave>;
+					}
+					catch (System.IO.IOException)
+					{
+					}
 
 					var locsav = new LocationSave(accountvehicleid, serialno, lat, lon, message);
 					resInfo.Add(locsav);
-					FileSystem.SaveLocalText(typeof(System.Collections.Generic.List<LocationSave>), resInfo, filename);
+					await FileSystem.SaveLocalText(typeof(System.Collections.Generic.List<LocationSave>), resInfo, filename);
 
 					return true;
 

@@ -13,10 +13,10 @@ namespace Taldaria.Helpers
 	public class FileSystem
     {
 		/// <summary>
-		/// Serializes with XML, encrypts, and writes to the cache. As async void it cannot be
-		/// awaited, and failures are not returned to the caller.
+		/// Serializes with XML, encrypts, and writes to the cache. Awaiting it makes the write
+		/// complete, or its failure reach the caller, before the next read.
 		/// </summary>
-		public async static void SaveLocalText(System.Type t, object Saveable, string filename){
+		public async static Task SaveLocalText(System.Type t, object Saveable, string filename){
 
 			XmlSerializer xs = new XmlSerializer (t);
 
