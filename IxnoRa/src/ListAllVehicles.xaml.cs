@@ -277,9 +277,9 @@ namespace IxnoRa
                         // The centre is the box midpoint. For example, latitudes -34 and -26 give
                         // -30.
                         double mapmiddlelatitude = (startlat + endlat) / 2;
-                        double maxdiffmiddlelongitude = (startlon + endlon) / 2;
+                        double mapmiddlelongitude = (startlon + endlon) / 2;
                         if (cpvisible.Count > 0)
-                            MyMap.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(mapmiddlelatitude, maxdiffmiddlelongitude), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(mapdiagonaldistance)), true);
+                            MyMap.MoveToRegion(Xamarin.Forms.GoogleMaps.MapSpan.FromCenterAndRadius(new Xamarin.Forms.GoogleMaps.Position(mapmiddlelatitude, mapmiddlelongitude), Xamarin.Forms.GoogleMaps.Distance.FromKilometers(mapdiagonaldistance)), true);
             }
             catch (Exception)
             {

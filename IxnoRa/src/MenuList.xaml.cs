@@ -28,14 +28,14 @@ namespace IxnoRa {
             // Replaces the fixed "VEHICLES" header text from the XAML.
             lblAccountName.Text = Shared.accountname;
 
-            TapGestureRecognizer t = new TapGestureRecognizer();
-            t.Tapped += (s,e) => 
+            TapGestureRecognizer menuTap = new TapGestureRecognizer();
+            menuTap.Tapped += (s,e) => 
             {
                 // The cast yields null unless the app's main page is a MainPage.
-                MainPage p = (Application.Current.MainPage) as MainPage;
-                p.IsPresented = true;
+                MainPage mainPage = Application.Current.MainPage as MainPage;
+                mainPage.IsPresented = true;
             };
-            Menu.GestureRecognizers.Add(t);
+            Menu.GestureRecognizers.Add(menuTap);
         }
 
         protected override void OnAppearing()

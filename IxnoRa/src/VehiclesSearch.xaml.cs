@@ -51,13 +51,13 @@ namespace IxnoRa
         public VehiclesSearch()
         {
             InitializeComponent();
-            var sharesonGesture = new TapGestureRecognizer();
-            sharesonGesture.Tapped += (s, e) =>
+            var menuGesture = new TapGestureRecognizer();
+            menuGesture.Tapped += (s, e) =>
             {
-                var MainPage = (App.Current.MainPage as MainPage);
-                MainPage.IsPresented = true;
+                var mainPage = App.Current.MainPage as MainPage;
+                mainPage.IsPresented = true;
             };
-            Menu.GestureRecognizers.Add(sharesonGesture);
+            Menu.GestureRecognizers.Add(menuGesture);
             var back = new TapGestureRecognizer();
             back.Tapped += (s, e) =>
             {

@@ -61,14 +61,14 @@ namespace Taldaria.Data
 		public static async Task<ResponseBase> PostRegisterUser(string email, string firstname, string lastname, string mobileno, string password)
 		{
 
-			var requestRegisration = new RequestRegistration();
-			requestRegisration.Email = email;
-			requestRegisration.FirstName = firstname;
-			requestRegisration.LastName = lastname;
-			requestRegisration.MobileNo = mobileno;
-			requestRegisration.Password = password;
+			var requestRegistration = new RequestRegistration();
+			requestRegistration.Email = email;
+			requestRegistration.FirstName = firstname;
+			requestRegistration.LastName = lastname;
+			requestRegistration.MobileNo = mobileno;
+			requestRegistration.Password = password;
 
-			var reginfo = JsonConvert.DeserializeObject<ResponseBase>(await Web.PostRequest("/api/users/dev/002/registeruser", Web.PrepareHttpContentJson(requestRegisration)));
+			var reginfo = JsonConvert.DeserializeObject<ResponseBase>(await Web.PostRequest("/api/users/dev/002/registeruser", Web.PrepareHttpContentJson(requestRegistration)));
 
 			return reginfo;
 		}

@@ -34,8 +34,7 @@ namespace Taldaria.Helpers
 				xmldata = sr.ReadToEnd ();
 			}
 
-			// Despite the name, this applies reversible AES encryption, not a hash.
-			var encryptedstring = GenerateHash( xmldata, Taldaria.Settings.Security.CryptoString);
+			var encryptedstring = Encrypt( xmldata, Taldaria.Settings.Security.CryptoString);
 
 			await PCStorage.SaveTask(filename, encryptedstring);
 		}
@@ -45,34 +44,34 @@ namespace Taldaria.Helpers
 		/// throws.
 		/// </summary>
 		public async static Task<object> GetLocalText(System.Type t, string filename){
-			string xmldata = DecryptHash( await PCStorage.GetTask (filename), Taldaria.Settings.Security.CryptoString);
+			string xmldata = Decrypt( await PCStorage.GetTask (filename), Taldaria.Settings.Security.CryptoString);
 
 			XmlSerializer xs = new XmlSerializer (t);
 			MemoryStream ms = new MemoryStream (Encoding.UTF8.GetBytes (xmldata));
 			return xs.Deserialize (ms);
 		}
 
-        private static string GenerateHash(string input, string key)
+        private static string Encrypt(string input, string key)
         {
             // The UTF-8 bytes of the key string are the AES key material, so their length must be
             // a valid AES key size (16, 24 or 32 bytes).
             var keyMaterial = WinRTCrypto.CryptographicBuffer.ConvertStringToBinary(key, Encoding.UTF8);
-            var symetricKey = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7).CreateSymmetricKey(keyMaterial);
+            var symmetricKey = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7).CreateSymmetricKey(keyMaterial);
             var inputBin = WinRTCrypto.CryptographicBuffer.ConvertStringToBinary(input, Encoding.UTF8);
             // No IV is passed, so the same XML under the same key always produces the same
             // ciphertext.
-            var encrypt = WinRTCrypto.CryptographicEngine.Encrypt(symetricKey, inputBin);
+            var encrypt = WinRTCrypto.CryptographicEngine.Encrypt(symmetricKey, inputBin);
             return WinRTCrypto.CryptographicBuffer.EncodeToBase64String(encrypt);
         }
 
-        private static string DecryptHash(string input, string key)
+        private static string Decrypt(string input, string key)
         {
             var keyMaterial = WinRTCrypto.CryptographicBuffer.ConvertStringToBinary(key, Encoding.UTF8);
-            var symetricKey = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7).CreateSymmetricKey(keyMaterial);
-            // Input must be the Base64 text produced by GenerateHash. Anything else makes
+            var symmetricKey = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7).CreateSymmetricKey(keyMaterial);
+            // Input must be the Base64 text produced by Encrypt. Anything else makes
             // FromBase64String throw.
             byte[] inputBin = Convert.FromBase64String(input);
-            var decrypt = WinRTCrypto.CryptographicEngine.Decrypt(symetricKey, inputBin);
+            var decrypt = WinRTCrypto.CryptographicEngine.Decrypt(symmetricKey, inputBin);
 
             return Encoding.UTF8.GetString(decrypt, 0, decrypt.Length);
         }

@@ -14,7 +14,7 @@ namespace Taldaria.Settings
 		private static string LastLockLatKey = "lastlocklatkey";
 		private static string LastLockLonKey = "lastlocklonkey";
 		private static string LastLockTimeKey = "lastlockkeytime";
-		private static string Favoritekey = "favorite";
+		private static string FavoriteKey = "favorite";
 		private static string FavoriteDetailKey = "favoritedeet";
 		private static readonly string SettingsDefault = string.Empty;
 
@@ -43,7 +43,7 @@ namespace Taldaria.Settings
 				LastLockLonKey += value;
 				LastLockTimeKey += value;
 
-				Favoritekey += value;
+				FavoriteKey += value;
 				FavoriteDetailKey += value;
 
 			}
@@ -130,11 +130,11 @@ namespace Taldaria.Settings
 		{
 			get
 			{
-				return AppSettings.GetValueOrDefault(Favoritekey, SettingsDefault);
+				return AppSettings.GetValueOrDefault(FavoriteKey, SettingsDefault);
 			}
 			set
 			{
-				AppSettings.AddOrUpdateValue(Favoritekey, value);
+				AppSettings.AddOrUpdateValue(FavoriteKey, value);
 			}
 		}
 
