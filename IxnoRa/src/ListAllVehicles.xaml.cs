@@ -241,9 +241,6 @@ namespace IxnoRa
                 // replaces all four. If cpvisible is empty, they stay as they are and the map keeps
                 // its region.
                 double endlon = -10000, startlon = 10000, endlat = -10000, startlat = 10000;
-                double latdiff = 12.44;
-                        double d = latdiff;
-                        var dstring = d.ToString("#0.00");
                         // Pins are cleared before the loop so that the pin indices start at 0 and
                         // line up with cpvisible.
                         MyMap.Pins.Clear();

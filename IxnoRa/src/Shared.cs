@@ -52,8 +52,7 @@ namespace IxnoRa
             {
                 var token = await Login.PostLogin(username, password);
 
-                var responsestring = token;
-                JsonValue json = JsonValue.Parse(responsestring);
+                JsonValue json = JsonValue.Parse(token);
                 // JsonValue.ToString wraps string values in quotes, so quotes are stripped here
                 // and on the other fields read below.
                 string restoken = json["UserToken"].ToString().Replace("\"", "");
@@ -104,8 +103,7 @@ namespace IxnoRa
                         }
                         else
                         {
-                            var responsestring = responseText.ToString();
-                            JsonValue json = JsonValue.Parse(responsestring);
+                            JsonValue json = JsonValue.Parse(responseText);
                             // A missing CurrentAccountName gets a placeholder, but missing
                             // UserType or AccessDealers throws. That exception is swallowed,
                             // leaving any earlier values in place.
@@ -133,19 +131,15 @@ namespace IxnoRa
         public static bool otherdealers = false;
         public static List<CarPlacement> GetInfoList(string restrictby)
         {
-            string extra = "";
-
             // The typed filter values are URL-encoded. userlat and userlon have any comma turned
             // into a dot so the query always carries dot decimals whatever the culture.
-            extra = "?pageindex=1&pagesize=50&restrictby=" + restrictby + "&vinno=" + WebUtility.UrlEncode(vinnosearch) + "&stockno=" + WebUtility.UrlEncode(stocknosearch) + "&make=" + WebUtility.UrlEncode(make) + "&model=" + WebUtility.UrlEncode(model) + "&color=" + WebUtility.UrlEncode(color) + "&includelocal=" + otherdealers.ToString() + "&year=" + WebUtility.UrlEncode(year) + "&userlatitude=" + userlat.ToString().Replace(",",".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
+            string extra = "?pageindex=1&pagesize=50&restrictby=" + restrictby + "&vinno=" + WebUtility.UrlEncode(vinnosearch) + "&stockno=" + WebUtility.UrlEncode(stocknosearch) + "&make=" + WebUtility.UrlEncode(make) + "&model=" + WebUtility.UrlEncode(model) + "&color=" + WebUtility.UrlEncode(color) + "&includelocal=" + otherdealers.ToString() + "&year=" + WebUtility.UrlEncode(year) + "&userlatitude=" + userlat.ToString().Replace(",",".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
             return (List(dom + "/api/vehicles/dev/002/active" + extra));
         }
 
         public static List<CarPlacement> GetInfoListSearch(string vinno, string stockno)
         {
-            string extra = "";
-
-            extra = "?pageindex=1&pagesize=50&vinno=" + WebUtility.UrlEncode(vinno) + "&stockno=" + WebUtility.UrlEncode(stockno) + "&make=" + WebUtility.UrlEncode(make) + "&model=" + WebUtility.UrlEncode(model) + "&color=" + WebUtility.UrlEncode(color) + "&includelocal=" + otherdealers.ToString() + "&year=" + WebUtility.UrlEncode(year) + "&userlatitude=" + userlat.ToString().Replace(",", ".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
+            string extra = "?pageindex=1&pagesize=50&vinno=" + WebUtility.UrlEncode(vinno) + "&stockno=" + WebUtility.UrlEncode(stockno) + "&make=" + WebUtility.UrlEncode(make) + "&model=" + WebUtility.UrlEncode(model) + "&color=" + WebUtility.UrlEncode(color) + "&includelocal=" + otherdealers.ToString() + "&year=" + WebUtility.UrlEncode(year) + "&userlatitude=" + userlat.ToString().Replace(",", ".") + "&userlongitude=" + userlon.ToString().Replace(",", ".");
             return (List(dom + "/api/vehicles/dev/002/search" + extra));
         }
 
@@ -168,10 +162,7 @@ namespace IxnoRa
             reader.Close();
             wc.Dispose();
 
-            var responsestring = s.ToString();
-            JsonValue json = JsonValue.Parse(responsestring);
-
-            int index = 0;
+            JsonValue json = JsonValue.Parse(s);
 
             // totals is zeroed here because each CarPlacement constructor adds to it. This makes
             // the counts describe only the list being built, and the reset must come before any
@@ -236,8 +227,6 @@ namespace IxnoRa
                 {
                     returnitems.Add(new CarPlacement(vehid, description, stocktitle, list["Year"].ToString().Replace("\"", ""), list["Make"].ToString().Replace("\"", ""), list["Model"].ToString().Replace("\"", ""), list["Colour"].ToString().Replace("\"", ""), list["UserDescription"].ToString().Replace("\"", ""), list["LastSeen"].ToString().Replace("\"", ""), double.Parse(lat), double.Parse(lon)));
                 }
-
-                index++;
             }
 
             return returnitems;

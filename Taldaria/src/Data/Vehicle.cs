@@ -16,7 +16,6 @@ namespace Taldaria.Data
 		public static async Task<List<VehicleCANInformation>> GetCanFilter()
 		{
 
-			var retvJsonv = new List<VehicleCANInformation>();
 			return JsonConvert.DeserializeObject<List<VehicleCANInformation>>(await Web.GetRequest("/api/vehiclecansupport/dev/002/filter", "?pageindex=1&pagesize=50&filter=make:" + Taldaria.Settings.Vehicle.Make.ToLower() + "|model:" + Taldaria.Settings.Vehicle.Model.ToLower()));
 		}
 
@@ -27,7 +26,6 @@ namespace Taldaria.Data
 			if (vehicleYear != null && vehicleYear != "")
 				filteryear = "|year:" + vehicleYear ?? "";
 
-			var retvJsonv = new List<VehicleCANInformation>();
 			return JsonConvert.DeserializeObject<List<VehicleCANInformation>>(await Web.GetRequest("/api/vehiclecansupport/dev/002/filter", "?pageindex=1&pagesize=50&filter=make:" + vehicleMake.ToLower() + "|model:" + vehicleModel.ToLower() + filteryear + "|supported:true"));
 		}
 
@@ -39,9 +37,7 @@ namespace Taldaria.Data
 		public static async Task<string> GetCanFile(int vehicleId)
 		{
 
-			string filepath = "";
-			filepath = JsonConvert.DeserializeObject<ResponseVehicleCANFile>(await Web.GetRequest("/api/vehiclecansupport/dev/002/getfile", "?vehicleid=" + vehicleId)).BinaryFile;
-			return filepath;
+			return JsonConvert.DeserializeObject<ResponseVehicleCANFile>(await Web.GetRequest("/api/vehiclecansupport/dev/002/getfile", "?vehicleid=" + vehicleId)).BinaryFile;
 		}
 
 		// Used To Get List Info
