@@ -114,7 +114,7 @@ namespace IxnoRa
                         cpvisible.Add(c);
                 }
 
-                menuListView.ItemsSource = cpvisible;
+                vehicleListView.ItemsSource = cpvisible;
                 LoadMap();
             };
             btnGood.GestureRecognizers.Add(tapGestureRecognizerGood);
@@ -128,7 +128,7 @@ namespace IxnoRa
                 lblNone.TextColor = Color.White;
                 // All shares the cp instance itself rather than a copy.
                 cpvisible = cp;
-                menuListView.ItemsSource = cpvisible;
+                vehicleListView.ItemsSource = cpvisible;
                 LoadMap();
             };
             btnAll.GestureRecognizers.Add(tapGestureRecognizerAll);
@@ -146,7 +146,7 @@ namespace IxnoRa
                     if (c.batterystatus == "LOW")
                         cpvisible.Add(c);
                 }
-                menuListView.ItemsSource = cpvisible;
+                vehicleListView.ItemsSource = cpvisible;
                 LoadMap();
             };
             btnLow.GestureRecognizers.Add(tapGestureRecognizerLow);
@@ -164,7 +164,7 @@ namespace IxnoRa
                     if (c.batterystatus == "DEAD")
                         cpvisible.Add(c);
                 }
-                menuListView.ItemsSource = cpvisible;
+                vehicleListView.ItemsSource = cpvisible;
                 LoadMap();
             };
             btnDead.GestureRecognizers.Add(tapGestureRecognizerDead);
@@ -182,19 +182,19 @@ namespace IxnoRa
                     if (c.batterystatus == "DISCONNECTED")
                         cpvisible.Add(c);
                 }
-                menuListView.ItemsSource = cpvisible;
+                vehicleListView.ItemsSource = cpvisible;
                 LoadMap();
             };
             btnNone.GestureRecognizers.Add(tapGestureRecognizerNone);
 
             // DeviceSelected treats the list position as a pin position, so it relies on LoadMap
             // having drawn one pin per cpvisible item in the same order.
-            menuListView.ItemSelected += DeviceSelected;
+            vehicleListView.ItemSelected += DeviceSelected;
 
             // The full list is loaded once here; every filter rebuilds cpvisible from cp, so cp
             // must stay unfiltered.
             cp = new ObservableCollection<CarPlacement>(Shared.GetInfoList("ALL").ToList());
-            menuListView.ItemsSource = cp;
+            vehicleListView.ItemsSource = cp;
             // cpvisible must be set before LoadMap, which draws pins only from cpvisible.
             cpvisible=cp;
             lblAll.TextColor = Color.Black;
